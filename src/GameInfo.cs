@@ -268,6 +268,7 @@ public class GameInfo
 
             if (!string.IsNullOrEmpty(clientType))
             {
+                mClientType = byte.Parse(clientType.Substring(1));
             }
 
             if (!string.IsNullOrEmpty(sdkType))

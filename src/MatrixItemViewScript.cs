@@ -201,7 +201,9 @@ public class MatrixItemViewScript : DroppableItem
     public void InMatrix(GeneralListItemViewScript givs, bool isSetMatrix)
     {
         IsLock = false;
-        if (givs.Response.Cell >= 0 && givs.Response.Cell < 9)
+        // Taken before the setter below writes this slot's cell into the shared Response.
+        bool fromMatrix = givs.Response.Cell >= 0 && givs.Response.Cell < 9;
+        if (fromMatrix)
         {
             ParentViewer.SendMessage("InitMatrixCell", givs.Response.Cell, SendMessageOptions.DontRequireReceiver);
         }
@@ -212,7 +214,7 @@ public class MatrixItemViewScript : DroppableItem
 
             // A hero from the formation is destroyed since the slot made its own copy; a list hero
             // is sent back and hidden.
-            if (givs.Response.Cell >= 0 && givs.Response.Cell < 9)
+            if (fromMatrix)
             {
                 Destroy(givs.gameObject);
             }
