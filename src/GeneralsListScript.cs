@@ -45,12 +45,14 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     //清空列表
     void Clear()
     {
-        GeneralListItemViewScript[] items = grid.GetComponentsInChildren<GeneralListItemViewScript>();
+        GeneralListItemViewScript[] items = grid.GetComponentsInChildren<GeneralListItemViewScript>(true);
         if (items != null)
         {
             foreach (GeneralListItemViewScript item in items)
             {
                 Utils.SetActive(item.gameObject, false);
+                // Destroy takes effect at the end of the frame, so the item leaves the grid now.
+                item.transform.parent = null;
                 Destroy(item.gameObject);
             }
         }
@@ -73,7 +75,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     {
         foreach (GeneralListItemViewScript item in listItems)
         {
-            if (item.Response.General_id == generalId)
+            if (item.Response != null && item.Response.General_id == generalId)
             {
                 Utils.SetActive(item.gameObject, false);
                 grid.Reposition();
@@ -84,7 +86,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     public void HideByInstanceId(int generalInstanceId)
     {
         foreach (GeneralListItemViewScript item in listItems) {
-            if (item.Response.General_instance_id == generalInstanceId)
+            if (item.Response != null && item.Response.General_instance_id == generalInstanceId)
             {
                 Utils.SetActive(item.gameObject, false);
                 grid.Reposition();
@@ -104,7 +106,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     {
         foreach (GeneralListItemViewScript item in listItems)
         {
-            if (item.Response.General_id == generalId)
+            if (item.Response != null && item.Response.General_id == generalId)
             {
                 Utils.SetActive(item.gameObject, true);
                 grid.Reposition();
@@ -117,7 +119,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     {
         foreach (GeneralListItemViewScript item in listItems)
         {
-            if (item.Response.General_instance_id == generalInstanceId)
+            if (item.Response != null && item.Response.General_instance_id == generalInstanceId)
             {
                 Utils.SetActive(item.gameObject, true);
                 grid.Reposition();
@@ -130,7 +132,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     {
         foreach (GeneralListItemViewScript item in listItems)
         {
-            if (item.Response.General_id == generalId)
+            if (item.Response != null && item.Response.General_id == generalId)
             {
                 return item.Response;
             }
@@ -142,7 +144,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     {
         foreach (GeneralListItemViewScript item in listItems)
         {
-            if (item.Response.General_id == generalId)
+            if (item.Response != null && item.Response.General_id == generalId)
             {
                 return item;
             }
@@ -154,7 +156,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     {
         foreach (GeneralListItemViewScript item in listItems)
         {
-            if (item.Response.General_id == general.General_id)
+            if (item.Response != null && item.Response.General_id == general.General_id)
             {
                 item.Response = general;
                 grid.Reposition();
@@ -168,7 +170,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     {
         foreach (GeneralListItemViewScript item in listItems)
         {
-            if (item.Response.General_id == old.General_id)
+            if (item.Response != null && item.Response.General_id == old.General_id)
             {
                 item.Response = replaced;
                 grid.Reposition();
@@ -199,7 +201,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
                 com.think.data.cache.general.GeneralItem gi = item as com.think.data.cache.general.GeneralItem;
                 foreach (GeneralListItemViewScript g in listItems)
                 {
-                    if (g.Response.General_id == gi.Response.General_id)
+                    if (g.Response != null && g.Response.General_id == gi.Response.General_id)
                     {
                         g.Response = gi.Response;
                         grid.Reposition();
@@ -217,7 +219,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
             com.think.data.cache.general.GeneralItem gi = item as com.think.data.cache.general.GeneralItem;
             foreach (GeneralListItemViewScript g in listItems)
             {
-                if (g.Response.General_id == gi.Response.General_id)
+                if (g.Response != null && g.Response.General_id == gi.Response.General_id)
                 {
                     Utils.SetActive(g.gameObject, false);
                     GameObject.Destroy(g.gameObject);
@@ -233,8 +235,8 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
                 }
             }
             // After a removal the first remaining hero becomes the one to preselect; with an empty
-            // list the stored id is left unchanged.
-            if (listItems.Count > 0)
+            // list, or the bag first, the stored id is left unchanged.
+            if (listItems.Count > 0 && listItems[0].Response != null)
             {
                 GameCache.upgradeGeneralId = listItems[0].Response.General_id;
             }
@@ -347,13 +349,13 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
 		
         listItem.FunctionName = this.functionName;
         listItem.Response = general.Response;
-        // Scenes are compared to both __sceneId and sceneId; these differ until initList copies
-        // __sceneId, which runs after all items are built.
-        listItem.IsActivateLv = (__sceneId == 60037 ||
-        	sceneId == 60118
-			|| __sceneId == 60036
-			|| sceneId == 60020);
-        listItem.ShowSpecialty = !(sceneId == 60005);
+        // A nonzero __sceneId wins as in initList, which copies it only after all items are built.
+        int scene = __sceneId != 0 ? __sceneId : sceneId;
+        listItem.IsActivateLv = (scene == 60037 ||
+        	scene == 60118
+			|| scene == 60036
+			|| scene == 60020);
+        listItem.ShowSpecialty = !(scene == 60005);
 		
         UICheckbox c = generalListItem.GetComponentInChildren<UICheckbox>();
         c.eventReceiver = generalListItem;
@@ -385,7 +387,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
         {
             foreach (GeneralListItemViewScript glvScript in listItems)
             {
-                if (glvScript.Response.General_id == GameCache.upgradeGeneralId)
+                if (glvScript.Response != null && glvScript.Response.General_id == GameCache.upgradeGeneralId)
                 {
                     GameCache.upgradeGeneralId = 0;
                     return glvScript.GetComponent<UICheckbox>();
@@ -425,8 +427,8 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     //战斗旗不可缺少的组件的初始化
     private void AddBag()
     {
-        // The bag item uses the bare prefix prefab and a null Response, so code reading
-        // item.Response.General_id on listItems throws if it reaches the bag before a match.
+        // The bag item uses the bare prefix prefab and a null Response, which the look-ups over
+        // listItems skip.
         GameObject generalListItem = Utils.getInst(grid.gameObject, (GameObject)(com.think.data.prefab.PrefabComponentManager.instance.GetPrefabComponent(Param.GENERAL_LIST_ITEM_TRAIT1)));
         GeneralListItemViewScript listItem = generalListItem.GetComponentInChildren<GeneralListItemViewScript>();
         listItem.IsBag = true;

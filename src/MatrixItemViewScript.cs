@@ -169,7 +169,7 @@ public class MatrixItemViewScript : DroppableItem
             {
                 givs.Back();
             }
-            else if (givs.Response.Cell >= 0 && givs.Response.Cell < 9)
+            else if (givs.Response.Cell >= 0 && givs.Response.Cell < 12)
             {
                 ParentViewer.PutGeneralFromMatrixToMatrix(givs, this);
             }
@@ -275,8 +275,7 @@ public class MatrixItemViewScript : DroppableItem
         // At 100 percent or more no further purchase is offered, so the add button is hidden.
         if (curProb >= 100)
         {
-            // Unlike the other branches this does not check mBtnAdd for null.
-            if (mBtnAdd.activeSelf == true)
+            if (mBtnAdd != null && mBtnAdd.activeSelf == true)
             {
                 mBtnAdd.SetActive(false);
             }

@@ -39,6 +39,13 @@ public class GeneralsListTests : SceneTest
         Assert.Equal(4, scene.list.GetGeneralSize());
         Assert.Contains(scene.list.grid.GetComponentsInChildren<GeneralListItemViewScript>(), g => g.IsBag && g.Response == null);
         Assert.True(scene.list.findGeneralListItem(101).SkipDragSelf);
+        GeneralManager.instance.add(new GeneralResponse { General_id = 104, General_type = 1, Cell = 255 });
+        scene.list.Hide(104);
+        foreach (int id in new[] { 101, 102, 103, 104 })
+        {
+            GeneralManager.instance.remove(id);
+        }
+        Assert.Equal(1, scene.list.GetGeneralSize());
     }
 
     [Fact]

@@ -54,6 +54,10 @@ public class MatrixTests : SceneTest
         Engine.RunFrame(0.02f);
         Assert.Equal(0, Hero(9));
         Assert.Equal(103, Hero(2));
+        Scene.Drop(slots[2].GeneralListItemViewer.gameObject, slots[9].gameObject);
+        slots[1].OnDrop2(slots[9].GeneralListItemViewer.gameObject);
+        Assert.Equal(0, Hero(9));
+        Assert.Equal(103, Hero(1));
     }
 
     [Fact]
@@ -95,6 +99,9 @@ public class MatrixTests : SceneTest
         Assert.False(slots[0].mBtnAdd.activeSelf);
         slots[3].SetZhuInfo(60, 70, 100);
         Assert.Equal("点击解锁", slots[3].mCurProbLabel.text);
+        slots[1].mBtnAdd = null;
+        slots[1].SetZhuInfo(100, 100, 0);
+        Assert.Equal("100%", slots[1].mCurProbLabel.text);
 
         slots[0].SendMessage("AddZhuMatrix", null, SendMessageOptions.RequireReceiver);
         Assert.Equal(new[] { Embattle + "0 0 5" }, Requests());

@@ -153,15 +153,15 @@ namespace UnityEngine
             }
         }
 
-        // The object, then its active children, depth first.
-        internal IEnumerable<GameObject> Tree()
+        // The object, then its active children (all with includeInactive), depth first.
+        internal IEnumerable<GameObject> Tree(bool includeInactive = false)
         {
             yield return this;
             foreach (Transform child in transform.children.ToArray())
             {
-                if (child.gameObject.activeSelf)
+                if (includeInactive || child.gameObject.activeSelf)
                 {
-                    foreach (GameObject go in child.gameObject.Tree())
+                    foreach (GameObject go in child.gameObject.Tree(includeInactive))
                     {
                         yield return go;
                     }
@@ -179,9 +179,9 @@ namespace UnityEngine
             return GetComponentsInChildren<T>().FirstOrDefault();
         }
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            return Tree().SelectMany(go => go.components.OfType<T>()).ToArray();
+            return Tree(includeInactive).SelectMany(go => go.components.OfType<T>()).ToArray();
         }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -270,9 +270,9 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            return gameObject.GetComponentsInChildren<T>();
+            return gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
