@@ -24,7 +24,7 @@ public class Scene
             GameObject prefab = new GameObject("GeneralListItem" + type);
             prefab.AddComponent<GeneralListItemViewScript>();
             prefab.AddComponent<UICheckbox>().eventReceiver = prefab;
-            Resources.Put(Param.GENERAL_LIST_ITEM_TRAIT1 + type, prefab);
+            Resources.Put(Param.GENERAL_LIST_ITEM_PREFAB + type, prefab);
         }
     }
 

@@ -340,7 +340,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     {
         // The prefab key is the trait prefix plus the hero type, so each type gets its own item
         // prefab.
-        GameObject generalListItem = Utils.getInst(grid.gameObject, (GameObject)(com.think.data.prefab.PrefabComponentManager.instance.GetPrefabComponent(Param.GENERAL_LIST_ITEM_TRAIT1 + general.Response.General_type)));
+        GameObject generalListItem = Utils.getInst(grid.gameObject, (GameObject)(com.think.data.prefab.PrefabComponentManager.instance.GetPrefabComponent(Param.GENERAL_LIST_ITEM_PREFAB + general.Response.General_type)));
         GeneralListItemViewScript listItem = generalListItem.GetComponentInChildren<GeneralListItemViewScript>();
         listItem.generalList = this;
 		
@@ -429,7 +429,7 @@ public class GeneralsListScript : ComponentViewer, com.think.data.cache.IUpdater
     {
         // The bag item uses the bare prefix prefab and a null Response, which the look-ups over
         // listItems skip.
-        GameObject generalListItem = Utils.getInst(grid.gameObject, (GameObject)(com.think.data.prefab.PrefabComponentManager.instance.GetPrefabComponent(Param.GENERAL_LIST_ITEM_TRAIT1)));
+        GameObject generalListItem = Utils.getInst(grid.gameObject, (GameObject)(com.think.data.prefab.PrefabComponentManager.instance.GetPrefabComponent(Param.GENERAL_LIST_ITEM_PREFAB)));
         GeneralListItemViewScript listItem = generalListItem.GetComponentInChildren<GeneralListItemViewScript>();
         listItem.IsBag = true;
         if (this.ParentViewer != null)

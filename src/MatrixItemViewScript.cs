@@ -49,7 +49,7 @@ public class MatrixItemViewScript : DroppableItem
                 {
                     // The displayed hero is a new instance from the prefab; the dragged item
                     // itself is not reparented.
-                    generalListItemViewer = Utils.getInst(base.gameObject, (GameObject)(com.think.data.prefab.PrefabComponentManager.instance.GetPrefabComponent(Param.GENERAL_LIST_ITEM_TRAIT1 + value.Response.General_type))).GetComponent<GeneralListItemViewScript>();
+                    generalListItemViewer = Utils.getInst(base.gameObject, (GameObject)(com.think.data.prefab.PrefabComponentManager.instance.GetPrefabComponent(Param.GENERAL_LIST_ITEM_PREFAB + value.Response.General_type))).GetComponent<GeneralListItemViewScript>();
                     (base.gameObject.GetComponentInChildren<BoxCollider>() as Collider).enabled = false;
                 }
                 else
