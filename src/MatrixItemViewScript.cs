@@ -37,7 +37,7 @@ public class MatrixItemViewScript : DroppableItem
             {
                 if (generalListItemViewer != null)
                 {
-                    (base.gameObject.GetComponentInChildren<BoxCollider>() as Collider).enabled = true;
+                    gameObject.GetComponentInChildren<BoxCollider>().enabled = true;
                     Utils.SetActive(generalListItemViewer.gameObject, false);
                     Destroy(generalListItemViewer.gameObject);
                     generalListItemViewer = null;
@@ -49,8 +49,8 @@ public class MatrixItemViewScript : DroppableItem
                 {
                     // The displayed hero is a new instance from the prefab; the dragged item
                     // itself is not reparented.
-                    generalListItemViewer = Utils.getInst(base.gameObject, (GameObject)(com.think.data.prefab.PrefabComponentManager.instance.GetPrefabComponent(Param.GENERAL_LIST_ITEM_PREFAB + value.Response.General_type))).GetComponent<GeneralListItemViewScript>();
-                    (base.gameObject.GetComponentInChildren<BoxCollider>() as Collider).enabled = false;
+                    generalListItemViewer = Utils.getInst(gameObject, (GameObject)(com.think.data.prefab.PrefabComponentManager.instance.GetPrefabComponent(Param.GENERAL_LIST_ITEM_PREFAB + value.Response.General_type))).GetComponent<GeneralListItemViewScript>();
+                    gameObject.GetComponentInChildren<BoxCollider>().enabled = false;
                 }
                 else
                 {
@@ -88,8 +88,7 @@ public class MatrixItemViewScript : DroppableItem
         {
             isLock = value;
             Utils.SetActive(spriteLock.gameObject, isLock);
-            Behaviour b = base.gameObject.GetComponentInChildren<UICheckbox>() as Behaviour;
-            b.enabled = !isLock;
+            gameObject.GetComponentInChildren<UICheckbox>().enabled = !isLock;
             if (isLock)
             {
                 Utils.SetActive(labelLock.gameObject, generalListItemViewer == null);
@@ -187,7 +186,7 @@ public class MatrixItemViewScript : DroppableItem
         {
 			// The collider is disabled for lockTime seconds so repeated taps do not send several
 			// unlock requests.
-			base.gameObject.collider.enabled = false;
+			gameObject.collider.enabled = false;
             RequestFactory.GetPlayerEmbattleRequest(0, Cell, 4);
 			Invoke("EnableClick", lockTime);
         }
@@ -220,7 +219,7 @@ public class MatrixItemViewScript : DroppableItem
             }
             else
             {
-                givs.GetComponent<GeneralListItemViewScript>().Back();
+                givs.Back();
                 Utils.SetActive(givs.gameObject, false);
             }
         }
@@ -243,8 +242,7 @@ public class MatrixItemViewScript : DroppableItem
             RequestFactory.GetPlayerEmbattleRequest(generalListItemViewer.Response.General_id, generalListItemViewer.Response.Cell, 1);
         }
 
-        BoxCollider bc = base.gameObject.GetComponent<BoxCollider>();
-        bc.enabled = false;
+        gameObject.GetComponent<BoxCollider>().enabled = false;
     }
 
     /// <summary>
@@ -296,6 +294,6 @@ public class MatrixItemViewScript : DroppableItem
     }
 
 	void EnableClick(){
-		base.gameObject.collider.enabled = true;
+		gameObject.collider.enabled = true;
 	}
 }
