@@ -12,7 +12,7 @@ public class GeneralsOperationScript : MonoBehaviour {
         if (isPressed)
         {
             // Nothing is sent when no attribute script sits under objl.
-            GeneralsAttributeScript att = objl.gameObject.GetComponentInChildren<GeneralsAttributeScript>();
+            GeneralsAttributeScript att = objl.GetComponentInChildren<GeneralsAttributeScript>();
             if (att != null)
             {
                 //调用武将暴气槽操作

@@ -119,7 +119,6 @@ namespace UnityEngine
             Attach(transform);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get; private set; }
         public bool activeSelf { get; private set; } = true;
         public Collider collider { get { return GetComponent<Collider>(); } }
