@@ -287,10 +287,10 @@ public class GameInfo
                 string[] split = configValue.Split(new char[] { '-' });
 
                 int len = split.Length;
-                int[] cast = new int[len];
+                int[] config = new int[len];
                 for (int i = 0; i < len; i++)
                 {
-                    cast[i] = Convert.ToInt32(split[i]);
+                    config[i] = Convert.ToInt32(split[i]);
                     Debug.Log("config[" + i + "]" +split[i]);
                 }
 
@@ -298,15 +298,15 @@ public class GameInfo
                 // "1-10-0-1-0-1-0-0-1" gives login 1, pay 10, request 0, exit UI on, user centre
                 // off, account switch on, create-player and select-server stats off, in-game stats
                 // on.
-                mLoginType = cast[0];
-                mPayType = cast[1];
-                mLoginRequestType = cast[2];
-                mUseSdkExitUI = cast[3] > 0;
-                mUserCenter = cast[4] > 0;
-                mChangeUserAccount = cast[5] > 0;
-                mStatisticsCreatePlayer = cast[6] > 0;
-                mStaticsticsSelectGameServer = cast[7] > 0;
-                mStaticsticsInGame = cast[8] > 0;
+                mLoginType = config[0];
+                mPayType = config[1];
+                mLoginRequestType = config[2];
+                mUseSdkExitUI = config[3] > 0;
+                mUserCenter = config[4] > 0;
+                mChangeUserAccount = config[5] > 0;
+                mStatisticsCreatePlayer = config[6] > 0;
+                mStaticsticsSelectGameServer = config[7] > 0;
+                mStaticsticsInGame = config[8] > 0;
             }
         }
         catch (Exception e)
